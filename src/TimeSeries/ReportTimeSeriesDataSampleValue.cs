@@ -1,4 +1,3 @@
-using FendaVia.Em2s.Reporting.Resources;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using FendaVia.Em2s.Commons;
-using FendaVia.Em2s.Reporting.Resources;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
