@@ -68,7 +68,7 @@ public class GenerationRulesTests
     [Fact]
     public void LibreOfficeWriterFillsTheSheetAndClearsFormulaResults()
     {
-        var template = OdsTemplate(
+        var template = ReportingHost.OdsTemplate(
             "<table:table table:name=\"Data\"><table:table-row><table:table-cell office:value-type=\"string\"><text:p>old</text:p></table:table-cell></table:table-row></table:table>" +
             "<table:table table:name=\"Sum\"><table:table-row><table:table-cell table:formula=\"of:=SUM([Data.B1:B9])\" office:value-type=\"float\" office:value=\"3\"><text:p>3</text:p></table:table-cell></table:table-row></table:table>");
         var writer = new LibreOfficeBasicWriter(new MemoryStream(template));
@@ -98,24 +98,5 @@ public class GenerationRulesTests
     private static ReadOnlyCollection<ReportGenerationOptionsParameter> Parameter(string value)
     {
         return new[] { new ReportGenerationOptionsParameter("FileFormat", value) }.ToReadOnlyCollection();
-    }
-
-    private static byte[] OdsTemplate(string tables)
-    {
-        var output = new MemoryStream();
-        using (var archive = new ZipArchive(output, ZipArchiveMode.Create, true))
-        {
-            Add(archive, "mimetype", "application/vnd.oasis.opendocument.spreadsheet");
-            Add(archive, "content.xml", "<office:document-content xmlns:office=\"urn:oasis:names:tc:opendocument:xmlns:office:1.0\" xmlns:table=\"urn:oasis:names:tc:opendocument:xmlns:table:1.0\" xmlns:text=\"urn:oasis:names:tc:opendocument:xmlns:text:1.0\"><office:body><office:spreadsheet>" + tables + "</office:spreadsheet></office:body></office:document-content>");
-            Add(archive, "meta.xml", "<office:document-meta xmlns:office=\"urn:oasis:names:tc:opendocument:xmlns:office:1.0\" xmlns:meta=\"urn:oasis:names:tc:opendocument:xmlns:meta:1.0\"><office:meta><meta:generator>Other</meta:generator></office:meta></office:document-meta>");
-        }
-
-        return output.ToArray();
-    }
-
-    private static void Add(ZipArchive archive, string name, string text)
-    {
-        using var writer = new StreamWriter(archive.CreateEntry(name).Open());
-        writer.Write(text);
     }
 }

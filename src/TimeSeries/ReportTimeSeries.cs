@@ -4,7 +4,7 @@ namespace FendaVia.Em2s.Reporting.TimeSeries {
 	/// <summary>
 	/// This class represents an Timeseries that will be part of the report.
 	/// </summary>
-	public class ReportTimeSeries	{
+	public class ReportTimeSeries : IReportTimeSeries	{
 		private readonly ReportTimeSeriesDisplayMode displayMode;
 		private readonly ReportTimeSeriesEntity entity;
 		private string description;
