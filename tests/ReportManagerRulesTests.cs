@@ -1,3 +1,4 @@
+using ClosedXML.Excel;
 using FendaVia.Em2s.Reporting.TimeSeries;
 using System;
 using System.IO;
@@ -43,6 +44,30 @@ public class ReportManagerRulesTests
 
         await Assert.ThrowsAsync<InvalidDataException>(() => host.GenerateAsync(report, SpreadsheetTimeSeriesReportFormat.Excel));
         await Assert.ThrowsAsync<InvalidDataException>(() => host.GenerateAsync(report, SpreadsheetTimeSeriesReportFormat.LibreOffice));
+    }
+
+    [Fact]
+    public async Task XlsxTemplateKeepsItsSheetsReusesTheDataSheetAndComputesItsFormulas()
+    {
+        var host = new ReportingHost();
+        var content = new MemoryStream();
+        using (var workbook = new XLWorkbook())
+        {
+            workbook.AddWorksheet("Cover").Cell("A1").SetValue("Total");
+            workbook.Worksheet("Cover").Cell("B1").FormulaA1 = "SUM(Data!B5:B6)";
+            workbook.AddWorksheet("Data").Cell("Z30").SetValue("stale");
+            workbook.SaveAs(content);
+        }
+
+        var report = ReportingHost.NewReport(new UserReportPeriod(), new SpreadSheetTemplate(content.ToArray()), host.AddSeries("Boiler", new OriginalValueTimeSeriesReportDisplayMode(), 0, 120));
+
+        var csv = ReportingHost.CsvLines(await host.GenerateAsync(report, SpreadsheetTimeSeriesReportFormat.CSV));
+        using var xlsx = new XLWorkbook((await host.GenerateAsync(report, SpreadsheetTimeSeriesReportFormat.Excel)).Open());
+
+        Assert.Equal("Total,5", csv[0]);
+        Assert.Equal(new[] { "Cover", "Data", ReportingUIResources.WorkSheetHeaderName.Substring(0, 31) }, xlsx.Worksheets.Select(w => w.Name));
+        Assert.True(xlsx.Worksheet("Data").Cell("Z30").IsEmpty());
+        Assert.Equal(3.5, xlsx.Worksheet("Data").Cell("B6").GetDouble());
     }
 
     [Fact]
