@@ -141,8 +141,9 @@ namespace FendaVia.Em2s.Reporting
 			{
 				var date = (DateTime)value;
 				cell.Add(new XAttribute(XName.Get("value-type", OfficeNamespace), "date"));
-				// The date is written without a zone offset, exactly as its DateTime value reads.
-				cell.Add(new XAttribute(XName.Get("date-value", OfficeNamespace), date.ToString("yyyy-MM-ddTHH:mm:ss")));
+				// The date is written without a zone offset, exactly as its DateTime value reads. The
+				// invariant culture keeps the colons that the OpenDocument format expects.
+				cell.Add(new XAttribute(XName.Get("date-value", OfficeNamespace), date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture)));
 			}
 			else if (value is double)
 			{

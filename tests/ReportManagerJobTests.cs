@@ -4,6 +4,7 @@ using Host;
 using MimeKit;
 using PdfSharpCore.Pdf.IO;
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -141,6 +142,8 @@ public class ReportManagerJobTests
 
         var template = ReportingHost.OdsTemplate($"<table:table table:name=\"Data\"/><table:table table:name=\"{ReportingUIResources.WorkSheetHeaderName}\"/><table:table table:name=\"Notes\"/>");
         var odsReport = ReportingHost.NewReport(new UserReportPeriod(), new SpreadSheetTemplate(template), host.AddSeries("Pump", new OriginalValueTimeSeriesReportDisplayMode(), 0));
+        // A culture whose time separator is not a colon.
+        CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
         var ods = await host.GenerateAsync(odsReport, SpreadsheetTimeSeriesReportFormat.LibreOffice);
 
         Assert.Equal(MimeTypes.LibreOffice, ods.ReportFormat);
