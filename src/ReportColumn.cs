@@ -58,11 +58,11 @@ public sealed class ReportColumn
             })
             .ToList();
 
-        // find all unique timestamps
+        // find all unique timestamps, in time order
         var headers = partialData
             .SelectMany(i => i.TimeSeriesData.Select(c => c.Key))
             .Distinct()
-            .OrderBy(c => c)
+            .OrderBy(c => DateTime.Parse(c, null, System.Globalization.DateTimeStyles.AdjustToUniversal))
             .ToList();
 
         var result = new ReportModel();

@@ -2,6 +2,7 @@ using FendaVia.Em2s.Reporting;
 using FendaVia.Em2s.Reporting.TimeSeries;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -46,6 +47,19 @@ public class GenerationRulesTests
         Assert.Equal(new[] { "", "", "7" }, merged[2].Values);
         Assert.Equal(new[] { "1", "Is valid", "" }, merged[3].Values);
         Assert.Equal(new[] { "2", "Is not valid", "5" }, merged[4].Values);
+
+        // Headers in a day-first culture are put in time order, not in text order.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+        try
+        {
+            var dayFirst = new[] { new ReportColumn("01/02/2024 08:00:00", new[] { "1" }), new ReportColumn("02/01/2024 08:00:00", new[] { "2" }), new ReportColumn("03/01/2024 08:00:00", new[] { "3" }) };
+            Assert.Equal(new[] { "02/01/2024 08:00:00", "03/01/2024 08:00:00", "01/02/2024 08:00:00" }, ReportColumn.Merge(new[] { dayFirst }).Select(c => c.Header));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
