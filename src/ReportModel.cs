@@ -72,7 +72,6 @@ public sealed class ReportModel
             throw new KeyNotFoundException();
         }
 
-        // Single throws if two data columns share the header, which can happen after AddDataRange.
         return data.Single(h => h.Header == header).Values;
     }
 
@@ -119,13 +118,14 @@ public sealed class ReportModel
     public void AddDataRange(Collection<ReportColumn> data)
     {
         // Columns are added without merging, and the dictionary Add throws on a header that
-        // already exists. Columns processed before the throw stay in the ordered list.
+        // already exists before that column reaches the ordered list. Columns processed before the
+        // throw stay in both.
         foreach (var column in data)
         {
             var key = column.Header;
 
-            this.data.Add(column);
             dataWithHeaders.Add(key, column);
+            this.data.Add(column);
         }
     }
 

@@ -63,6 +63,17 @@ public class GenerationRulesTests
     }
 
     [Fact]
+    public void ReportModelRejectsARepeatedHeaderAndKeepsItsColumnsAndLookupTogether()
+    {
+        var model = new ReportModel();
+        model.AddData("Time", "Data");
+
+        Assert.Throws<ArgumentException>(() => model.AddDataRange(new Collection<ReportColumn> { new ReportColumn("Time", new[] { "Validation" }) }));
+        Assert.Equal("Time", Assert.Single(model.Data).Header);
+        Assert.Equal(new[] { "Data" }, model.GetData("Time"));
+    }
+
+    [Fact]
     public void OutputFormatReadsBackEachFormatSetAndFallsBackToExcel()
     {
         var parameters = new Collection<ReportGenerationOptionsParameter>();
