@@ -100,7 +100,7 @@ public class ReportManagerJobTests
     public async Task GenerateWritesTheDataAndHeaderSheetsAsXlsx()
     {
         var host = new ReportingHost();
-        var series = host.AddSeries("Boiler", new OriginalValueTimeSeriesReportDisplayMode { DisplayValidity = true, DisplayQuality = true }, -15, 0, 60, 120, 150);
+        var series = host.AddSeries("Boiler", new OriginalValueTimeSeriesReportDisplayMode { DisplayValidity = true, DisplayRawValue = true, DisplayQuality = true }, -15, 0, 60, 120, 150);
         var report = ReportingHost.NewReport(new UserReportPeriod(), null, series);
 
         var results = await host.GenerateAsync(report, SpreadsheetTimeSeriesReportFormat.Excel);
@@ -112,11 +112,12 @@ public class ReportManagerJobTests
         Assert.Equal(ReportingHost.Start, data.Cell("A1").GetDateTime());
         Assert.Equal(ReportingHost.Start.AddHours(2), data.Cell("A2").GetDateTime());
         Assert.Equal(ReportingUIResources.GenerationTimestamp, data.Cell("B2").GetText());
-        Assert.Equal(new[] { "Timestamp", "Boiler", "Boiler", "Boiler" }, data.Row(3).Cells(1, 4).Select(c => c.GetText()));
-        Assert.Equal(new[] { "Time", "Data", "Validation", "Quality" }, data.Row(4).Cells(1, 4).Select(c => c.GetText()));
+        Assert.Equal(new[] { "Timestamp", "Boiler", "Boiler", "Boiler", "Boiler" }, data.Row(3).Cells(1, 5).Select(c => c.GetText()));
+        Assert.Equal(new[] { "Time", "Data", "Validation", "Original data", "Quality" }, data.Row(4).Cells(1, 5).Select(c => c.GetText()));
         Assert.Equal(new[] { 8, 9, 10 }, data.Column(1).Cells(5, 7).Select(c => c.GetDateTime().Hour));
         Assert.Equal(new[] { 1.5, 2.5, 3.5 }, data.Column(2).Cells(5, 7).Select(c => c.GetDouble()));
         Assert.Equal(new[] { "Is valid", "Is not valid", "Is valid" }, data.Column(3).Cells(5, 7).Select(c => c.GetText()));
+        Assert.Equal(new[] { 1.5, 2.5, 3.5 }, data.Column(4).Cells(5, 7).Select(c => c.GetDouble()));
         Assert.True(data.Cell("A8").IsEmpty());
         var header = workbook.Worksheet(2);
         Assert.Equal(ReportingHost.Start, header.Cell("A1").GetDateTime());

@@ -46,7 +46,7 @@ namespace FendaVia.Em2s.Reporting.TimeSeries {
 			//Create headers header
 			wb.AddData(ReportingUIResources.WorksheetDataTimestampHeader, reportTimeSerie.Name);
 			// Each Timestamp/Time header pair opens one worksheet block. The data block always
-			// comes first, followed by validity, comments and quality in that fixed order.
+			// comes first, followed by validity, raw value, comments and quality in that fixed order.
 			wb.AddData(ReportingUIResources.WorksheetDataTimeHeader, ReportingUIResources.DataReportColumn);
 
 			// Counts the blocks added above so the metadata header is repeated once per block.
@@ -55,6 +55,12 @@ namespace FendaVia.Em2s.Reporting.TimeSeries {
 			if(originalValueTimeSeriesReportDisplayMode.DisplayValidity) {
 				wb.AddData(ReportingUIResources.WorksheetDataTimestampHeader, reportTimeSerie.Name);
 				wb.AddData(ReportingUIResources.WorksheetDataTimeHeader, ReportingUIResources.ValidationReportColumn);
+				numberOfsheets++;
+			}
+
+			if(originalValueTimeSeriesReportDisplayMode.DisplayRawValue) {
+				wb.AddData(ReportingUIResources.WorksheetDataTimestampHeader, reportTimeSerie.Name);
+				wb.AddData(ReportingUIResources.WorksheetDataTimeHeader, ReportingUIResources.OriginalDataReportColumn);
 				numberOfsheets++;
 			}
 
@@ -97,6 +103,10 @@ namespace FendaVia.Em2s.Reporting.TimeSeries {
 					// Value.ToString() uses the current culture, so the decimal separator depends
 					// on the thread running the report.
 					wb.AddData(utcTimeStamp, s.IsValid ? s.Value.ToString() : string.Empty);
+				}
+
+				if(originalValueTimeSeriesReportDisplayMode.DisplayRawValue) {
+					wb.AddData(utcTimeStamp, s.OriginalValue.ToString());
 				}
 
 				if(originalValueTimeSeriesReportDisplayMode.DisplayComments) {
