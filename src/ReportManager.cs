@@ -331,8 +331,13 @@ namespace FendaVia.Em2s.Reporting {
                 throw new InvalidOperationException(ReportingResources.UnableToSubscribeUserReportHaveNoPublicationProvider);
             }
 
-            // The subscriber is added without any check for a duplicate email. The unsubscribe
-            // lookup then finds more than one match and throws.
+            // A subscriber whose email is already there is replaced, so that the unsubscribe
+            // lookup finds a single match.
+            var subscribed = report.PublicationProvider.Users.FirstOrDefault(u => u.Email == options.Email);
+            if (subscribed != null) {
+                report.PublicationProvider.Users.Remove(subscribed);
+            }
+
             report.PublicationProvider.Users.Add(new MailReportPublicationProviderUserPersistence(options.Email, options.Name, options.RecurringPeriod));
             // The persistence object that was read is changed in place and saved whole. A
             // concurrent save of the same report can overwrite this change.

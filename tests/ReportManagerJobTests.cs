@@ -189,6 +189,7 @@ public class ReportManagerJobTests
         var report = ReportingHost.MailedReport(host.AddSeries("Boiler", new OriginalValueTimeSeriesReportDisplayMode(), 0));
         await host.Manager.SaveAsync(report);
 
+        await host.Manager.SubscribePublicationAsync(report.Id, new ReportPublicationSubscriptionOptions("carl@example.com", "Carl", new RecurringPeriod("day")));
         await host.Manager.SubscribePublicationAsync(report.Id, new ReportPublicationSubscriptionOptions("carl@example.com", "Carl", new RecurringPeriod("month")));
 
         var found = Assert.Single(await host.Manager.FindAsync(new ReportCriteria { Ids = { report.Id } }));
