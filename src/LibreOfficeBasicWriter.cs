@@ -60,7 +60,8 @@ namespace FendaVia.Em2s.Reporting
 		/// </summary>
 		public void Save(Stream stream)
 		{
-			foreach (LibreOfficeBasicWriterSheet sheet in this.modifiedSheets.Values)
+			// A sheet that got no value keeps its template rows.
+			foreach (LibreOfficeBasicWriterSheet sheet in this.modifiedSheets.Values.Where(s => s.HasChanges))
 			{
 				var element = this.document.Descendants(XName.Get("table", TableNamespace)).Single(c => (string)c.Attribute(XName.Get("name", TableNamespace)) == sheet.Name);
 				sheet.WriteToDocument(element);

@@ -49,9 +49,11 @@ namespace FendaVia.Em2s.Reporting
 		{
 			ValidationHelper.IsNotNull(publicationContext, nameof(publicationContext));
 
+			// Disposed once every message has been sent.
+			using var reportStream = publicationContext.GenerationResult.Open();
 			var attachment = new MimePart(new ContentType(publicationContext.GenerationResult.ReportFormat.PrimaryType, publicationContext.GenerationResult.ReportFormat.SubType))
 			{
-				Content = new MimeContent(publicationContext.GenerationResult.Open(), ContentEncoding.Default),
+				Content = new MimeContent(reportStream, ContentEncoding.Default),
 				ContentDisposition = new ContentDisposition(ContentDisposition.Attachment),
 				ContentTransferEncoding = ContentEncoding.Base64,
 				FileName = Path.ChangeExtension(MailReportPublicationProvider.AttachmentName, publicationContext.GenerationResult.ReportFormat.GetFileExtension()),
